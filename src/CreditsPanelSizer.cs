@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
+#if UNITY_PURCHASING
 using UnityEngine.Purchasing;
+#endif
 
 // Adjusts the size of the credits panel
 // to fit in with the size of the IAPButton

@@ -76,7 +76,7 @@ public class TableController : MonoBehaviour
     void Start () {
         // Random.Range with ints excludes the upper bound, so any index from 0 to Length-1 can be
         // picked; an empty materials array throws here.
-        MeshRenderer.materials[0] = materials[Random.Range(0, materials.Length)];
+        MeshRenderer.material = materials[Random.Range(0, materials.Length)];
         GlowTexOffsetPropertyId = Shader.PropertyToID("_GlowTexOffset");
         GlowFactorPropertyId = Shader.PropertyToID("_GlowFactor");
         // Toggling the keyword on and then off leaves the material with the fade keyword
