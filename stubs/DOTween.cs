@@ -56,7 +56,7 @@ namespace DG.Tweening {
             if (!DOTween.tweens.Remove(this)) return;
             if (complete) {
                 StartUp();
-                setter(value(Eased(1)));
+                Apply(1);
                 if (onComplete != null) onComplete();
             }
             if (onKill != null) onKill();
@@ -73,16 +73,19 @@ namespace DG.Tweening {
             if (paused) return;
             StartUp();
             elapsed += deltaTime;
-            bool finished = loops >= 0 && elapsed >= duration * Math.Max(loops, 1);
-            float t = 1;
-            if (!finished && duration > 0) {
-                int loop = (int)(elapsed / duration);
-                t = elapsed / duration - loop;
-                if (loopType == LoopType.Yoyo && loop % 2 == 1) t = 1 - t;
+            if (duration <= 0 || loops >= 0 && elapsed >= duration * Math.Max(loops, 1)) {
+                Kill(true);
+                return;
             }
+            int loop = (int)(elapsed / duration);
+            float t = elapsed / duration - loop;
+            if (loopType == LoopType.Yoyo && loop % 2 == 1) t = 1 - t;
+            Apply(t);
+        }
+
+        void Apply(float t) {
             setter(value(Eased(t)));
             if (onUpdate != null) onUpdate();
-            if (finished) Kill(true);
         }
 
         float Eased(float t) {
