@@ -18,8 +18,6 @@ namespace UnityEngine {
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return o != null; }
-
         public static void Destroy(Object obj) {
             if (obj != null) Host.toDestroy.Add(obj);
         }
@@ -201,7 +199,7 @@ namespace UnityEngine {
         Transform _parent;
         List<Transform> children = new List<Transform>();
 
-        public Transform parent { get { return _parent; } set { SetParent(value, true); } }
+        public Transform parent { get { return _parent; } }
 
         public Vector3 lossyScale {
             get { return _parent is null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
