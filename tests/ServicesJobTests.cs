@@ -32,6 +32,7 @@ public class ServicesJobTests : SceneTest
         Assert.False(scene.scoreScreen.highscoreFlag.enabled);
 
         Restart();
+        Assert.Equal("LOADING", scene.saveNotification.GetComponent<Text>().text);
         Assert.Equal(42, scene.game.highScore);
         Assert.Equal(1, scene.game.coinCount);
         Assert.Equal("1", scene.coinCounter.text);
