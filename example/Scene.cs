@@ -70,11 +70,13 @@ public class Scene
     private static GameObject Dialog(string name, Transform canvas)
     {
         GameObject dialog = Element<Image>(name, canvas, 0, 0, 800, 600, typeof(SlideInDialogOpenAnimation), typeof(SlideOutDialogCloseAnimation)).gameObject;
-        Host.Set(dialog.GetComponent<SlideInDialogOpenAnimation>(), "duration", 0.5f);
-        Host.Set(dialog.GetComponent<SlideInDialogOpenAnimation>(), "curve", AnimationCurve.Linear(0, 0, 1, 1));
-        Host.Set(dialog.GetComponent<SlideInDialogOpenAnimation>(), "initialScale", new Vector3(0.5f, 0.5f, 1));
-        Host.Set(dialog.GetComponent<SlideOutDialogCloseAnimation>(), "duration", 0.4f);
-        Host.Set(dialog.GetComponent<SlideOutDialogCloseAnimation>(), "finalScale", new Vector3(0.5f, 0.5f, 1));
+        SlideInDialogOpenAnimation open = dialog.GetComponent<SlideInDialogOpenAnimation>();
+        SlideOutDialogCloseAnimation close = dialog.GetComponent<SlideOutDialogCloseAnimation>();
+        Host.Set(open, "duration", 0.5f);
+        Host.Set(open, "curve", AnimationCurve.Linear(0, 0, 1, 1));
+        Host.Set(open, "initialScale", new Vector3(0.5f, 0.5f, 1));
+        Host.Set(close, "duration", 0.4f);
+        Host.Set(close, "finalScale", new Vector3(0.5f, 0.5f, 1));
         dialog.SetActive(false);
         return dialog;
     }
