@@ -166,11 +166,7 @@ namespace UnityEngine {
             if (routine != null) routine.done = true;
         }
 
-        public void StopAllCoroutines() {
-            foreach (Coroutine c in Host.coroutines) {
-                if (ReferenceEquals(c.owner, this)) c.done = true;
-            }
-        }
+        public void StopAllCoroutines() { Host.StopCoroutines(this); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) {
             Host.invokes.Add(new Host.Invoke { owner = this, method = methodName, next = Time.time + time, rate = repeatRate });
