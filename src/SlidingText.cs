@@ -37,8 +37,11 @@ public class SlidingText : Text
     }
 
     protected override void OnDisable() {
-        // Disabling stops the coroutine, so the reference is cleared to let the next mesh build
-        // draw the plain text.
+        // Deactivating stops the coroutine, so the reference is cleared to let the next mesh build
+        // draw the plain text, and the width jumps to where the animation would have ended.
+        if (animationCoroutine != null) {
+            animatedPreferredWidth = targetPreferredWidth;
+        }
         animationCoroutine = null;
         SetVerticesDirty();
         base.OnDisable();

@@ -35,6 +35,7 @@ public class TypingTextAnimation : BaseMeshEffect {
 
 	private UnityEngine.UI.Text textComponent;
 	private bool animationPlaying = false;
+	private bool animationReversed = false;
 	private Coroutine animationCoroutine;
 
 	/// <summary>
@@ -69,10 +70,14 @@ public class TypingTextAnimation : BaseMeshEffect {
 	}
 
 	/// <summary>
-	/// If the object is disabled mid-animation the coroutine stops without calling onFinished; the
-	/// vertices are marked dirty so the mesh is rebuilt.
+	/// If the object is disabled mid-animation the coroutine stops without calling onFinished; a
+	/// forward run shows every character, as its end would, and the vertices are marked dirty so
+	/// the mesh is rebuilt.
 	/// </summary>
 	protected override void OnDisable() {
+		if (animationPlaying && !animationReversed) {
+			ShowAllCharacters();
+		}
 		animationPlaying = false;
 		animationCoroutine = null;
 
@@ -134,6 +139,7 @@ public class TypingTextAnimation : BaseMeshEffect {
 			}
 
 			animationPlaying = true;
+			animationReversed = reversed;
 
 			// Initialize chars scale normalized times
 			if (animateCharsScale) {
@@ -167,10 +173,9 @@ public class TypingTextAnimation : BaseMeshEffect {
 
 			// Update chars scale
 			if (animateCharsScale) {
-				// With scaling on, the loop only ends after every character is revealed and fully
-				// scaled, so a reversed run ends only when its revealed characters have finished
-				// scaling.
-				bool allCharsScaleFinished = (numberOfCharactersToReveal == textComponent.text.Length);
+				// With scaling on, the loop only ends once the count reaches its end (every character
+				// revealed, or none when reversed) and the revealed characters are fully scaled.
+				bool allCharsScaleFinished = (numberOfCharactersToReveal == (reversed ? 0 : textComponent.text.Length));
 				for (int i = 0; i < Mathf.Min(numberOfCharactersToReveal, normalizedScaleTimes.Count); i++) {
 					normalizedScaleTimes[i] = Mathf.Min(1f, normalizedScaleTimes[i] + charsScaleAnimationSpeed * Time.deltaTime);
 					if (normalizedScaleTimes[i] < 1f) {

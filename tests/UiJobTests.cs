@@ -197,6 +197,13 @@ public class UiJobTests : SceneTest
         Host.RunFor(0.2f);
         UIVertex[] mesh = text.canvasRenderer.mesh;
         Assert.InRange(mesh[2].position.x - mesh[0].position.x, 1, TextGenerator.CharWidth - 1);
+
+        // A reversed run with scaling on ends once every character is gone.
+        finished = false;
+        scene.speechText.StartAnimation(100, true, () => finished = true);
+        Host.RunFor(0.3f);
+        Assert.True(finished);
+        Assert.Equal("", Program.Shown(text));
     }
 
     [Fact]
@@ -215,5 +222,13 @@ public class UiJobTests : SceneTest
         Assert.Equal(40, scene.coinCounter.preferredWidth);
         Assert.Equal("19", Program.Shown(scene.coinCounter));
         Assert.Equal(8, scene.coinCounter.canvasRenderer.mesh.Length);
+        // Hidden mid-change, the counter still ends at the new width once shown again.
+        scene.game.coinCount = 119;
+        Host.RunFor(0.15f);
+        scene.coinCounter.gameObject.SetActive(false);
+        scene.coinCounter.gameObject.SetActive(true);
+        Host.RunFor(0.3f);
+        Assert.Equal(60, scene.coinCounter.preferredWidth);
+        Assert.Equal("119", Program.Shown(scene.coinCounter));
     }
 }
