@@ -18,6 +18,7 @@ public class BaseObstacle : MonoBehaviour
     private int wobblePositionYId;
     // Shader keywords
     private const string WobbleOnKeyword = "WOBBLE_ON";
+    private Coroutine wobbleCoroutine;
     private void Awake()
     {
         soundSource = GetComponent<AudioSource>();
@@ -50,9 +51,12 @@ public class BaseObstacle : MonoBehaviour
             soundSource.Play();
         }
 
-        // Each hit starts another coroutine while earlier ones may still run; all write the same
-        // properties, and the first to end turns the keyword off.
-        StartCoroutine(AnimateWobbleAmount(1, wobbleFadeOutDuration));
+        // Each hit stops the previous wobble, so an earlier one can't turn the keyword off early.
+        if (wobbleCoroutine != null)
+        {
+            StopCoroutine(wobbleCoroutine);
+        }
+        wobbleCoroutine = StartCoroutine(AnimateWobbleAmount(1, wobbleFadeOutDuration));
     }
 
     private IEnumerator VisbilityCheck()

@@ -18,6 +18,7 @@ public class SaveNotification : MonoBehaviour {
 		active = true;
 		gameObject.SetActive(true);
 		
+		StopAllCoroutines();
         StartCoroutine(TextUpdate());
 	}
 
@@ -26,6 +27,7 @@ public class SaveNotification : MonoBehaviour {
 		active = true;
 		gameObject.SetActive(true);
 		
+		StopAllCoroutines();
         StartCoroutine(TextUpdate());
 	}
 
@@ -69,7 +71,7 @@ public class SaveNotification : MonoBehaviour {
         }
 		
 		// The object is only deactivated after the fade-out; calling Start again before then
-		// starts a second TextUpdate.
+		// stops this TextUpdate and starts a new one.
 		yield return StartCoroutine(Fade(-1));
 		gameObject.SetActive(false);
     }
