@@ -33,10 +33,8 @@ public class CoinRewardButton : MonoBehaviour {
 	}
 
 	private void OnEnable() {
-		MobileServicesController mobileServicesControllerInstance = MobileServicesController.Instance;
-
 		// Disable the button if ads are not available
-		if (!mobileServicesControllerInstance.AdsAvailable()) {
+		if (!MobileServicesController.Instance.AdsAvailable()) {
 			gameObject.SetActive(false);
 			return;
 		}

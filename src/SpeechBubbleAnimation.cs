@@ -132,13 +132,13 @@ public class SpeechBubbleAnimation : MonoBehaviour {
 
 		// Fix rect size issues if canvas has 'Pixel Perfect' active: https://forum.unity.com/threads/wrong-ui-rect-transform-size-when-pixel-perfect-is-enabled.556891/#post-4484733
 		if (worldCorners == null) {
-			((RectTransform)transform).GetWorldCorners(this.worldCorners);
+			rectTransform.GetWorldCorners(this.worldCorners);
 			worldCorners = this.worldCorners;
 		}
 
 		// Corners 0 and 2 are opposite corners of the rect, so their absolute difference gives the
 		// world-space width and height.
-		Vector2 rectSize = VectorTools.Abs((Vector2)(worldCorners[0] - worldCorners[2]));
+		Vector2 rectSize = VectorTools.Abs(worldCorners[0] - worldCorners[2]);
 		rectSize = new Vector2(rectSize.x / transform.lossyScale.x, rectSize.y / transform.lossyScale.y);
 		// Dividing by lossyScale and multiplying by it again returns the world size; the pivot
 		// shift below divides by this, so a zero scale or zero-sized rect yields infinite pivot
