@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class GameObjectJobTests : SceneTest
+public class GameObjectTests : SceneTest
 {
     [Fact]
     public void GameControllerKeepsOneInstanceReadsPrefsShowsCoinsAndRunsLateActionsOnce()

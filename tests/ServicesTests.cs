@@ -4,7 +4,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-public class ServicesJobTests : SceneTest
+public class ServicesTests : SceneTest
 {
     private void EndRound(int score, float rateChance)
     {

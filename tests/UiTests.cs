@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class UiJobTests : SceneTest
+public class UiTests : SceneTest
 {
     private static float SceneY(Component dialog)
     {
